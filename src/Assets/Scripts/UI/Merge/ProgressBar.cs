@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Scripts.UI.Merge
+{
+    public class ProgressBar : MonoBehaviour
+    {
+        [SerializeField] private Image _fill;
+        [SerializeField] private ProgressBarStretch _progressStretcher;
+
+        /// <summary>
+        /// Negative values mean "not applicable": the bar shows full and grey. Other values are
+        /// clamped to 0–1.
+        /// </summary>
+        public void SetProgress(float value)
+        {
+            if (value < 0)
+            {
+                _fill.fillAmount = 1;
+                // The grey colour is never reset here, so a bar stays grey after later
+                // non-negative values.
+                _fill.color = Color.gray;
+                return;
+            }
+
+            _fill.fillAmount = Mathf.Clamp01(value);
+        }
+
+        public void SetStretch(float value)
+        {
+            _progressStretcher.SetFill(value);
+        }
+
+        public void SetProgress(float value, float total)
+        {
+            // A stretcher, when assigned, takes over and the fill image is not touched. A total of
+            // 0 gives infinity or NaN.
+            if (_progressStretcher != null)
+            {
+                SetStretch(value / total);
+                return;
+            }
+
+            SetProgress(value / total);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Categories for grouping sounds.
+/// </summary>
+public enum SoundChannel
+{
+	Weapons,
+	UI,
+	Coins,
+	Monsters,
+	Explosions
+}
