@@ -25,10 +25,11 @@ public class AbilityButton : MonoBehaviour
     private Image _foregroundImage;
 
     /// <summary>
-    /// Expects Ability to be set already, because its cooldown and sprite are read here.
+    /// Takes the scene's ability of that type, whose cooldown and sprite are read here.
     /// </summary>
     private void Bind(AbilityType type)
     {
+        Ability = Array.Find(FindObjectsOfType<ActiveAbilityBase>(true), a => a.Type == type);
         Ability.Cooldown.Ready += OnReady;
         Ability.Cooldown.Activated += OnActivated;
 

@@ -30,6 +30,7 @@ public class ExperienceLevelDisplay : MonoBehaviour
 
     private void OnLevelUp(int level) {
         _starHitScaler.Hit(1f);
+        LevelUpPopup.instance.Show(level);
     }
 
     private void OnXPChanged(int stars)

@@ -63,11 +63,7 @@ public class LevelUpPopup : MonoSingleton<LevelUpPopup>
             GenerateReward(RewardType.Gems, currentLevelData.GemsGiven);
         }
 
-        // The reward section is hidden here but never shown again in this class.
-        if (_theresNoRewards)
-        {
-            _rewardSection.gameObject.SetActive(false);
-        }
+        _rewardSection.gameObject.SetActive(!_theresNoRewards);
 
     }
 

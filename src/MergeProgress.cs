@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Numerics;
 using Assets._3rd_Party.JellyTools.External_Utils.PlayerPrefs;
 using Assets.Scripts._1_Merge.Meta;
-using Assets.Scripts.Generic.Serializables;
 using JellyTools.Utils;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -20,7 +20,7 @@ public class MergeTurretButtonUi : MonoBehaviour
     /// <summary>
     /// Writes the slot to saved progress on every call, including while restoring it.
     /// </summary>
-    public void Set(int level, bool isAvailble, string turretId, bool isInChest)
+    public void Set(int level, bool isAvailble, string turretId = null, bool isInChest = false)
     {
         _instance.gameObject.SetActive(true);
 

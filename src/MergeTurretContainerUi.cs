@@ -60,12 +60,9 @@ public class MergeTurretContainerUi : MonoSingleton<MergeTurretContainerUi>
 		// one update; this assumes slots never shrink, or the loop would not end.
 		while (slots != _count) //If player levels up multiple times in one update - add multiple new buttons
 		{
-			_count++;
 			MergeTurretButtonUi newButton = Instantiate(_turretButtonPrefab, _container);
 			_buttons.Add(newButton);
-			// Setup receives the incremented count, so indices here start one higher than the
-			// zero-based ones given at startup.
-			newButton.Setup(_count);
+			newButton.Setup(_count++);
 		}
 	}
 

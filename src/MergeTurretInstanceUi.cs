@@ -181,7 +181,7 @@ public class MergeTurretInstanceUi : MonoBehaviour, IPointerClickHandler
 		return true;
 	}
 
-	public void SetLevel(int level, bool isAvailable, bool isInChest)
+	public void SetLevel(int level, bool isAvailable = false, bool isInChest = false)
 	{
 		// Particles only play on an upgrade of an occupied slot; a level 5 result emits 10.
 		if (level > Level && Level > 0)

@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts._1_Merge.Enemies;
 using Assets.Scripts.UI.Merge;
-using Assets.Scripts.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

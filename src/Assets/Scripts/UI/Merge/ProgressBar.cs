@@ -7,23 +7,28 @@ namespace Assets.Scripts.UI.Merge
     {
         [SerializeField] private Image _fill;
         [SerializeField] private ProgressBarStretch _progressStretcher;
+        private Color _fillColor;
+
+        private void Awake()
+        {
+            _fillColor = _fill.color;
+        }
 
         /// <summary>
         /// Negative values mean "not applicable": the bar shows full and grey. Other values are
-        /// clamped to 0–1.
+        /// clamped to 0–1 and restore the fill's own colour.
         /// </summary>
         public void SetProgress(float value)
         {
             if (value < 0)
             {
                 _fill.fillAmount = 1;
-                // The grey colour is never reset here, so a bar stays grey after later
-                // non-negative values.
                 _fill.color = Color.gray;
                 return;
             }
 
             _fill.fillAmount = Mathf.Clamp01(value);
+            _fill.color = _fillColor;
         }
 
         public void SetStretch(float value)
