@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JellyTechArt.AtoB
+{
+	public class BesierPointInput : MonoBehaviour
+	{
+	}
+}
