@@ -31,8 +31,8 @@ namespace MergeExample
         private static readonly List<GameObject> Enemies = new List<GameObject>();
 
         /// <summary>
-        /// Prefabs are assets: made on the first load (after a reset) and reused by later scene
-        /// loads while the engine keeps them, as the game holds them in static lists.
+        /// Prefabs are assets: made once and reused by every later load while the engine keeps
+        /// them (the game holds them in static lists); the Resources registry is filled anew.
         /// </summary>
         private static void BuildPrefabs(EconomyData economy)
         {

@@ -7,12 +7,7 @@ namespace Assets.Scripts.UI.Merge
     {
         [SerializeField] private Image _fill;
         [SerializeField] private ProgressBarStretch _progressStretcher;
-        private Color _fillColor;
-
-        private void Awake()
-        {
-            _fillColor = _fill.color;
-        }
+        private Color? _fillColor;
 
         /// <summary>
         /// Negative values mean "not applicable": the bar shows full and grey. Other values are
@@ -20,6 +15,8 @@ namespace Assets.Scripts.UI.Merge
         /// </summary>
         public void SetProgress(float value)
         {
+            _fillColor = _fillColor ?? _fill.color;
+
             if (value < 0)
             {
                 _fill.fillAmount = 1;
@@ -28,7 +25,7 @@ namespace Assets.Scripts.UI.Merge
             }
 
             _fill.fillAmount = Mathf.Clamp01(value);
-            _fill.color = _fillColor;
+            _fill.color = _fillColor.Value;
         }
 
         public void SetStretch(float value)
