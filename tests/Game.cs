@@ -33,6 +33,7 @@ namespace MergeTests
             object fresh = typeof(MergeProgress).GetMethod("CreateDefaultProgress", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             field.GetType().GetField("_isLoaded", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(field, false);
             field.GetType().GetField("_defaultValue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(field, fresh);
+            typeof(MergeProgress).GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             DebugPanel.FreeShopMode = false;
             Host.Boot(PrefsPath);
             EngineHost.Run(0.2f);

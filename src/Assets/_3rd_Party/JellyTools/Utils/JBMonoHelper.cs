@@ -6,8 +6,6 @@ namespace JellyTools.Utils
 	public class JBMonoHelper : MonoBehaviour
 	{
 		private static JBMonoHelper _helper;
-		private static Action<bool> _applicationPause;
-		private static Action _applicationQuit;
 
 		public static JBMonoHelper HelperGameObject
 		{
@@ -24,26 +22,18 @@ namespace JellyTools.Utils
 			}
 		}
 
-		public event Action<bool> ApplicationPause
-		{
-			add => _applicationPause += value;
-			remove => _applicationPause -= value;
-		}
+		public event Action<bool> ApplicationPause;
 
-		public event Action ApplicationQuit
-		{
-			add => _applicationQuit += value;
-			remove => _applicationQuit -= value;
-		}
+		public event Action ApplicationQuit;
 
 		private void OnApplicationPause(bool isPaused)
 		{
-			_applicationPause.SafeInvoke(isPaused);
+			ApplicationPause.SafeInvoke(isPaused);
 		}
 
 		private void OnApplicationQuit()
 		{
-			_applicationQuit.SafeInvoke();
+			ApplicationQuit.SafeInvoke();
 		}
 	}
 }
