@@ -27,6 +27,7 @@ namespace MergeExample
             UnityEngine.Random.InitState(seed);
             EngineHost.RegisterScene(SceneBuilder.SceneName, SceneBuilder.Build);
             EngineHost.LoadFirstScene(SceneBuilder.SceneName);
+            EngineHost.Step();
         }
 
         /// <summary>
