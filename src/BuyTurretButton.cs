@@ -24,6 +24,11 @@ public class BuyTurretButton : MonoBehaviour
         MergeProgress.Instance.GoldChanged += OnGoldChanged;
     }
 
+    private void OnDestroy()
+    {
+        MergeProgress.Instance.GoldChanged -= OnGoldChanged;
+    }
+
     private void OnGoldChanged(BigInteger previousAmount, BigInteger newAmount)
     {
         RefreshPrice();
@@ -68,12 +73,12 @@ public class BuyTurretButton : MonoBehaviour
             return;
         }
 
+        inventorySlot.Set(_level, true, null, false);
+
         // The count goes up before gold is spent, so the next price already includes this
         // purchase.
         MergeProgress.Instance.IncreasePurchaseAmount(_level);
         MergeProgress.Instance.ChangeGold(-_price);
-
-        inventorySlot.Set(_level, true, null, false);
 
         DeviceVibration.Vibrate(1f);
         

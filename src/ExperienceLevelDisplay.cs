@@ -28,6 +28,12 @@ public class ExperienceLevelDisplay : MonoBehaviour
         RefreshStatus();
     }
 
+    private void OnDestroy()
+    {
+        MergeProgress.Instance.XPGained -= OnXPChanged;
+        MergeProgress.Instance.PlayerLevelUp -= OnLevelUp;
+    }
+
     private void OnLevelUp(int level) {
         _starHitScaler.Hit(1f);
         LevelUpPopup.instance.Show(level);

@@ -120,6 +120,7 @@ public class MergeEnemy : MonoBehaviour
             {
                 print(_location);
                 MergeEnemyManager.instance.DismissBoss(this);
+                enabled = false;
                 Destroy(gameObject, 0.1f);
                 return;
             }

@@ -96,5 +96,6 @@ public class MergeTurretContainerUi : MonoSingleton<MergeTurretContainerUi>
 
 	protected override void InternalOnDestroy()
 	{
+		MergeProgress.Instance.PlayerLevelUp -= OnLevelUp;
 	}
 }

@@ -12,18 +12,16 @@ public class ScaleAppearance : MonoBehaviour
     [SerializeField]
     private bool _ignoreTimeScale;
 
-    void Start()
+    void Awake()
     {
+        baseScale = transform.localScale;
     }
 
     /// <summary>
-    /// Every enable grows the object from zero up to the scale it had at that moment.
+    /// Every enable grows the object from zero up to its resting scale, taken before the first enable.
     /// </summary>
     private void OnEnable()
     {
-        // Being disabled in the middle of a tween could store a smaller scale than intended.
-        baseScale = transform.localScale;
-
         transform.localScale = Vector3.zero;
         var easeType = _easeBack ? LeanTweenType.easeOutBack : LeanTweenType.easeOutExpo;
         LeanTween.scale(gameObject, baseScale, _duration)

@@ -39,6 +39,12 @@ public class SoundPlayer : MonoBehaviour
         MergeProgress.Instance.PlayerLevelUp += OnLevelUp;
     }
 
+    private void OnDestroy()
+    {
+        MergeTurretInstanceUi.MergeIntoLevel -= OnMerge;
+        MergeProgress.Instance.PlayerLevelUp -= OnLevelUp;
+    }
+
     private void OnLevelUp(int level)
     {
         PlaySoundByType(SoundType.LevelUP, SoundChannel.UI);

@@ -78,6 +78,11 @@ public class StoreRow : MonoBehaviour
 		MergeProgress.Instance.GoldChanged += OnGoldChanged;
 	}
 
+	private void OnDestroy()
+	{
+		MergeProgress.Instance.GoldChanged -= OnGoldChanged;
+	}
+
 	private void OnGoldChanged(BigInteger previousAmount, BigInteger newAmount)
 	{
 		SetupAvailability();

@@ -13,6 +13,9 @@ public class TimeTextToNextDay : MonoBehaviour
     [SerializeField]
     private TextAdapter _adapter;
 
+    // The midnight a reload was last asked for; static, as each reload starts a new countdown.
+    private static DateTime _reloadedFor;
+
     void Start()
     {
         
@@ -26,8 +29,9 @@ public class TimeTextToNextDay : MonoBehaviour
         // midnight.
         var totalSeconds = Convert.ToInt32(toTomorrow.TotalSeconds);
         _adapter.text = _prefix + TimeSpanUtil.AsTimeSpanFromSeconds(totalSeconds);
-        // Checked every frame, so the reload can be requested on more than one frame.
-        if (totalSeconds <= 0) {
+        // Asked once per midnight, though zero lasts for several frames and scenes.
+        if (totalSeconds <= 0 && _reloadedFor != DateTime.Today.AddDays(1)) {
+            _reloadedFor = DateTime.Today.AddDays(1);
             MonoSingleton<SharedUi>.instance.ReloadGameScene();
         }
     }

@@ -164,10 +164,7 @@ public class TurboManager : MonoSingleton<TurboManager>
 	{
 		IsDoubled = isDoubled;
 
-		if (IsDoubled)
-		{
-			CurrencyDisplay.instance.UpdateGoldPerSecond();
-		}
+		CurrencyDisplay.instance.UpdateGoldPerSecond();
 	}
 
 	private void AddUnit()

@@ -90,5 +90,6 @@ public class WaveDisplay : MonoSingleton<WaveDisplay>
 
 	protected override void InternalOnDestroy()
 	{
+		MergeProgress.Instance.WaveChanged -= OnWaveChanged;
 	}
 }

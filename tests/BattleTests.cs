@@ -104,7 +104,10 @@ namespace MergeTests
 
             KillUntilBossIsDue();
             wave = Progress.Wave;
+            int dismissals = 0;
+            _enemies.BossLevelStateChanged += isBossLevel => dismissals += isBossLevel ? 0 : 1;
             Do("press SummonBossButton", "wait 18");
+            Assert.Equal(1, dismissals);
             Assert.DoesNotContain(_enemies.Enemies, e => e.IsBoss);
             Assert.False(_enemies._isInBossFight);
             Assert.Equal(50, _enemies.RemainingWaveEnemies);
@@ -146,6 +149,11 @@ namespace MergeTests
             Assert.Equal("80 / sec", Text("GoldPerSecondText"));
             Assert.Contains("SetOfflineEarningsNotification 6912000", log);
 
+            Progress.ChangeTurboDueTime(DateTime.Now);
+            log = Do("wait 0.1");
+            Assert.Equal("40 / sec", Text("GoldPerSecondText"));
+            Assert.Contains("SetOfflineEarningsNotification 3456000", log);
+
             log = Do("click 210 820");
             Assert.Equal("0 / sec", Text("GoldPerSecondText"));
             Assert.Contains("SetOfflineEarningsNotification 0", log);
@@ -165,6 +173,8 @@ namespace MergeTests
             Assert.True(countdown == null);
             Assert.StartsWith("MORE IN ", Text("NextDayText"));
             Assert.Equal("WAVE 1", Text("WaveText"));
+            Progress.AddXP(10);
+            Assert.Equal(10, Progress.Gems);
         }
 
         [Fact]

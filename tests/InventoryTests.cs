@@ -46,13 +46,16 @@ namespace MergeTests
         public void BuyingChargesTheFreeChestLevelPriceRaisedPerPurchaseIntoTheFirstEmptySlots()
         {
             Progress.HighestUpgradeLevel = 5;
-            Progress.ChangeGold(1000);
+            Do("press BuyButton");
+            Assert.Equal(new[] { 1, 1, 0, 0 }, Levels());
+            Assert.Equal((400, 1), ((int)Progress.Gold, Progress.GetPurchaseAmount(1)));
+            Progress.ChangeGold(1100);
             Do("press BuyButton", "press BuyButton");
             Assert.Equal(1065, (int)Progress.Gold);
-            Assert.Equal(new[] { 1, 2, 2, 0 }, Levels());
+            Assert.Equal(new[] { 1, 1, 2, 2 }, Levels());
             Assert.Equal("276", Text("BuyPriceText"));
-            Do("press BuyButton", "press BuyButton");
-            Assert.Equal(789, (int)Progress.Gold);
+            Do("press BuyButton");
+            Assert.Equal(1065, (int)Progress.Gold);
             Assert.Equal("No free slots!", Text("MessageText"));
         }
 
@@ -127,6 +130,7 @@ namespace MergeTests
         {
             Put(0, 1);
             MergeTurretBase tower = TurretManager.instance.GetTurretById("Tower1");
+            Assert.Empty(Do("click 430 820"));
             Do("drag 210 820 700 1500");
             Assert.Equal(1, tower.ActiveTurret.Level);
             Assert.Equal(new InventorySlotData(1, false, "Tower1", false), Slot(0).Data);

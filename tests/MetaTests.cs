@@ -299,11 +299,11 @@ namespace MergeTests
         [Fact]
         public void LevelUpRewardSectionReturnsAfterALevelWithoutRewards()
         {
-            Progress.Level = 19;
-            Progress.AddXP(900);
+            Progress.Level = 21;
+            Progress.AddXP(950);
             Assert.False(On("RewardSection"));
             Do("press LevelUpCloseButton");
-            Progress.AddXP(900);
+            Progress.AddXP(1000);
             Assert.True(On("RewardSection"));
         }
 

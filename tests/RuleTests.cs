@@ -96,6 +96,8 @@ namespace MergeTests
             Assert.True(window.localScale.x < 0.9f);
             Do("wait 0.4");
             Assert.Equal(1f, window.localScale.x, 3);
+            Do("press GemShopCloseButton", "press GemPlusButton", "wait 0.1", "press GemShopCloseButton", "press GemPlusButton", "wait 0.4");
+            Assert.Equal(1f, window.localScale.x, 3);
         }
 
         [Fact]
@@ -105,9 +107,13 @@ namespace MergeTests
             var host = Find<MergeTurretBase>("Tower1");
             var values = new List<float>();
             var whole = new List<long>();
+            var fromMinusOne = new List<long>();
+            var intsFromMinusOne = new List<int>();
             Image icon = Find<Image>("GemIcon");
             host.StartCoroutine(FastTween.Tween(2f, 10f, 0.5f, false, values.Add));
             host.StartCoroutine(FastTween.Tween(0L, 1000L, 0.5f, false, whole.Add));
+            host.StartCoroutine(FastTween.Tween(-1L, 3L, 0.5f, false, fromMinusOne.Add));
+            host.StartCoroutine(FastTween.Tween(-1, 2, 0.5f, false, intsFromMinusOne.Add));
             host.StartCoroutine(FastTween.FadeUiImage(icon, 1f, 0.25f, 0.5f));
             Do("wait 0.4");
             Assert.True(values.Last() < 10f);
@@ -121,6 +127,8 @@ namespace MergeTests
             Assert.Equal(0, whole[0]);
             Assert.Equal(1000, whole.Last());
             Assert.Equal(whole.Distinct(), whole);
+            Assert.Equal((-1L, 3L), (fromMinusOne[0], fromMinusOne.Last()));
+            Assert.Equal((-1, 2), (intsFromMinusOne[0], intsFromMinusOne.Last()));
             Assert.Equal(new Color(1, 1, 1, 0.25f), icon.color);
         }
 
@@ -205,6 +213,8 @@ namespace MergeTests
             PlayerLevel inside = data.GetLevelData(2);
             PlayerLevel even = data.GetLevelData(4);
             PlayerLevel odd = data.GetLevelData(5);
+            PlayerLevel last = data.GetLevelData(3);
+            Assert.Equal((30, 6, 3, 5), (last.StarsRequirement, last.Slots, last.Towers, last.GemsGiven));
             Assert.Equal((20, 5, 2, 5), (inside.StarsRequirement, inside.Slots, inside.Towers, inside.GemsGiven));
             Assert.Equal((80, 6, 3, 0), (even.StarsRequirement, even.Slots, even.Towers, even.GemsGiven));
             Assert.Equal((130, 6), (odd.StarsRequirement, odd.GemsGiven));

@@ -15,8 +15,8 @@ namespace Assets.Scripts.Utils
 			if (progressCallback == null || time <= 0)
 				yield break;
 
-			// -1 makes the first value always fire, unless from itself truncates to -1.
-			float lastValue = -1;
+			// Null makes the first value always fire.
+			long? lastValue = null;
 
 			yield return Tween(from, to, time, ignoreTimeScale, delegate (float f)
 			{
@@ -35,7 +35,7 @@ namespace Assets.Scripts.Utils
 			if (progressCallback == null || time <= 0)
 				yield break;
 
-			float lastValue = -1;
+			int? lastValue = null;
 
 			yield return Tween(from, to, time, ignoreTimeScale, delegate (float f)
 			{

@@ -78,6 +78,8 @@ namespace Assets.Scripts.UI.Merge
 
         protected override void InternalOnDestroy()
         {
+            MergeProgress.Instance.GoldChanged -= OnGoldChanged;
+            MergeProgress.Instance.GemsChanged -= OnGemsChanged;
         }
         
         /// <summary>

@@ -60,7 +60,7 @@ namespace Assets.Scripts.UI.Merge
             MergeTurretInstanceUi hitMerge = GetHitGraphic(_active);
 
             // Clicking a unit that is already placed on the map sends it back to the inventory.
-            if (hitMerge != null && !hitMerge.IsAvailable)
+            if (hitMerge != null && hitMerge.Level > 0 && !hitMerge.IsAvailable)
             {
                 ReturnTurretToUI(hitMerge);
             }

@@ -79,7 +79,7 @@ namespace Assets.Scripts._1_Merge.Meta
 			data.Slots = PlayerLevels[Mathf.Min(_playerLevels.Count - 1, level - 1)].Slots;
 			data.Towers = PlayerLevels[Mathf.Min(_playerLevels.Count - 1, level - 1)].Towers;
 
-			if (level >= _playerLevels.Count)
+			if (level > _playerLevels.Count)
 			{
 				int levelsOverMax = level - _playerLevels.Count;
 				Debug.Log(levelsOverMax + "hahahaha " + PlayerLevels[_playerLevels.Count - 1].StarsRequirement);

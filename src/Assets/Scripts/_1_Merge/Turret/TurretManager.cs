@@ -102,6 +102,7 @@ namespace Assets.Scripts._1_Merge.Turret
 
 		protected override void InternalOnDestroy()
 		{
+			MergeProgress.Instance.PlayerLevelUp -= OnLevelUp;
 		}
 	}
 }
