@@ -58,20 +58,20 @@ public class EconomyManager : MonoSingleton<EconomyManager>
         var alteredPrice = price;
         var factor = 1175;
 
-        // Level 1 is cheaper: free of increase for the first three, then +14% at the third
-        // purchase and +7% after it.
-        if (level == 1)
+        for (int i = 1; i <= purchaseAmounts; i++)
         {
-            if (purchaseAmounts < 3)
-                factor = 1000;
-            else if (purchaseAmounts == 3)
-                factor = 1140;
-            else if (purchaseAmounts > 3)
-                factor = 1070;
-        }
+            // Level 1 is cheaper: its first two purchases add nothing, the third +14% and each
+            // one after it +7%.
+            if (level == 1)
+            {
+                if (i < 3)
+                    factor = 1000;
+                else if (i == 3)
+                    factor = 1140;
+                else if (i > 3)
+                    factor = 1070;
+            }
 
-        for (int i = 0; i < purchaseAmounts; i++)
-        {
             alteredPrice *= factor;
             alteredPrice /= 1000;
         }

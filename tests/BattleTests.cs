@@ -74,6 +74,30 @@ namespace MergeTests
             var landed = Object.FindObjectsOfType<FlyingCoin>(true).Where(c => !c.gameObject.activeSelf).ToList();
             Assert.NotEmpty(landed);
             Assert.All(landed, c => Assert.InRange(Vector3.Scale(c.transform.position - chest, new Vector3(1, 0, 1)).magnitude, 0, 1.01f));
+
+            // Deaths past the wave's count, before the next wave starts, end that wave once.
+            void Kill(int count) => _enemies.Enemies.Take(count).ToList().ForEach(e => e.Damageable.Damage(e.Damageable.Life, Vector3.right));
+            void WaitForFullWave()
+            {
+                for (int i = 0; i < 100 && _enemies.Enemies.Count < _enemies.WaveEnemiesToSpawn; i++)
+                {
+                    Do("wait 0.5");
+                }
+            }
+
+            Do("click 210 820");
+            for (int wave = Progress.Wave; wave == Progress.Wave; Do("wait 0.5"))
+            {
+                Kill(99);
+            }
+
+            int next = Progress.Wave + 1;
+            WaitForFullWave();
+            Kill(1);
+            WaitForFullWave();
+            Kill(99);
+            Do("wait 0.5");
+            Assert.Equal(next, Progress.Wave);
         }
 
         [Fact]

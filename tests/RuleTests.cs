@@ -171,8 +171,8 @@ namespace MergeTests
 
         [Theory]
         [InlineData(1, 2, 100)]
-        [InlineData(1, 3, 147)]
-        [InlineData(1, 4, 129)]
+        [InlineData(1, 3, 114)]
+        [InlineData(1, 4, 121)]
         [InlineData(2, 4, 380)]
         public void AlteredUnitPriceRisesPerPurchaseTruncatingEachStep(int level, int purchases, int expected)
         {

@@ -147,7 +147,7 @@ namespace Assets.Scripts._1_Merge.Enemies
 			}
 
 			// The next wave is started only outside a boss fight; boss death starts it instead.
-			if (_currentWaveAmount < 1 && !_isInBossFight)
+			if (_currentWaveAmount == 0 && !_isInBossFight)
 			{	
 				StopWave();
 				SpawnWave();
