@@ -50,7 +50,7 @@ public class LobbyButtons : MonoBehaviour
 
     private IEnumerator ReEnableCollection()
     {
-        yield return new WaitForSecondsRealTime(2f);
+        yield return new WaitForSecondsRealtime(2f);
         _collectionButton.interactable = true;
     }
 

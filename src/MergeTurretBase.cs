@@ -63,6 +63,8 @@ public class MergeTurretBase : MonoBehaviour
         }
         else
         {
+            if (ActiveTurret != null)
+                Destroy(ActiveTurret.gameObject);
             ActiveTurret = MergeTurretAccess.InstantiateTurret(level);
             if (ActiveTurret != null)
                 ActiveTurret.Setup(this);

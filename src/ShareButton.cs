@@ -58,7 +58,7 @@ public class ShareButton : MonoBehaviour
 
     private IEnumerator ImageShareCor(NativeShare share){
         // Real-time wait, so it still passes while the time scale is zero.
-        yield return new WaitForSecondsRealTime(.4f);
+        yield return new WaitForSecondsRealtime(.4f);
         share.Share();
         Debug.Log("Sharing");
         _button.interactable = true;

@@ -31,7 +31,7 @@ public class TimeManager : MonoSingleton<TimeManager>
 		if (!_isPaused)
 			Time.timeScale = _slowMoScale;
 
-		yield return new WaitForSecondsRealTime(_slowMoDuration);
+		yield return new WaitForSecondsRealtime(_slowMoDuration);
 
 		Time.timeScale = _isPaused ? 0 : 1;
 		_slowMo = null;

@@ -35,9 +35,9 @@ public class WeaponAnimator : MonoBehaviour
         // Cancels unfinished tweens so rapid shots restart from the rest pose.
         LeanTween.cancel(_squeezeTransform.gameObject);
 
-        // Recoil distance is divided by the world scale so the visible kick is the same for any
-        // scale.
-        _squeezeTransform.transform.localPosition = (_originalPos + Vector3.back * _movementZ / _squeezeTransform.lossyScale.x);
+        // Recoil distance is divided by the parent's world scale so the visible kick is the same for
+        // any scale.
+        _squeezeTransform.transform.localPosition = (_originalPos + Vector3.back * _movementZ / _squeezeTransform.parent.lossyScale.x);
         LeanTween.moveLocalZ(_squeezeTransform.gameObject, _originalPos.z, _movementReturnTime * 1.2f).setEaseOutBack();
 
         if (_squeeziness > 0)

@@ -30,6 +30,18 @@ namespace UnityEngine
         }
     }
 
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private readonly float _endTime;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            _endTime = Time.realtimeSinceStartup + time;
+        }
+
+        public override bool keepWaiting => Time.realtimeSinceStartup < _endTime;
+    }
+
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }

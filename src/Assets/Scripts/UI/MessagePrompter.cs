@@ -34,7 +34,7 @@ namespace Assets.Scripts.UI
 
         private IEnumerator HideAfter(float seconds)
         {
-            yield return new WaitForSecondsRealTime(seconds);
+            yield return new WaitForSecondsRealtime(seconds);
             _panel.SetActive(false);
             _hideCoroutine = null;
         }

@@ -66,7 +66,7 @@ namespace Assets.Scripts.UI.Merge
 
         private IEnumerator AnimateGoldGain(BigInteger newAmount)
         {
-            yield return new WaitForSecondsRealTime(0.1f);
+            yield return new WaitForSecondsRealtime(0.1f);
             SetCurrentlyDisplayedGoldAmount(newAmount);
         }
 

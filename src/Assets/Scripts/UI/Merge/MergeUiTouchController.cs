@@ -276,9 +276,9 @@ namespace Assets.Scripts.UI.Merge
                 {
                     returnParticles.Stop();
                 });
-            // Destroys only the ParticleSystem component after 1 second; the tween has stopped
-            // emission by 0.23 seconds.
-            Destroy(returnParticles, 1f);
+            // Destroys the particles' object after 1 second; the tween has stopped emission by 0.23
+            // seconds.
+            Destroy(returnParticles.gameObject, 1f);
             
             clickedInstance.Owner.Set(clickedInstance.Level, true);
         }

@@ -4,6 +4,8 @@ using Assets.Scripts.Utils;
 using System.Linq;
 using System.Numerics;
 using UnityEngine;
+using Quaternion = UnityEngine.Quaternion;
+using Vector3 = UnityEngine.Vector3;
 using MergeTurret = Assets.Scripts._1_Merge.Turret.MergeTurret;
 
 namespace Assets.Scripts._1_Merge.Turret
