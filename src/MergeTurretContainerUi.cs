@@ -57,8 +57,8 @@ public class MergeTurretContainerUi : MonoSingleton<MergeTurretContainerUi>
 		int slots = EconomyManager.instance.Metadata.GetLevelData(level).Slots;
 
 		// Adds one button per missing slot until the count matches, covering several level-ups in
-		// one update; this assumes slots never shrink, or the loop would not end.
-		while (slots != _count) //If player levels up multiple times in one update - add multiple new buttons
+		// one update; a level with fewer slots than there are adds none.
+		while (slots > _count) //If player levels up multiple times in one update - add multiple new buttons
 		{
 			MergeTurretButtonUi newButton = Instantiate(_turretButtonPrefab, _container);
 			_buttons.Add(newButton);

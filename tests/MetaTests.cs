@@ -129,6 +129,9 @@ namespace MergeTests
 
             Do("press AddXPButton");
             Assert.Equal(5, MergeTurretContainerUi.instance.Buttons.Count);
+
+            Do("press LevelUpCloseButton", "wait 0.6", "press LevelDownButton", "press LevelDownButton", "press AddXPButton");
+            Assert.Equal((2, 5), (Progress.Level, MergeTurretContainerUi.instance.Buttons.Count));
         }
 
         [Fact]
