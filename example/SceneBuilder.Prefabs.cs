@@ -132,7 +132,7 @@ namespace MergeExample
 
             if (level % 3 == 0)
             {
-                Set(root.AddComponent<GattlingMergeMergeTurretFireEffectBase>(), "_barrelTransform", barrel);
+                Set(root.AddComponent<GattlingMergeTurretFireEffect>(), "_barrelTransform", barrel);
             }
 
             EngineHost.MarkAsset(root);

@@ -5,7 +5,7 @@ namespace Assets.Scripts._1_Merge.Turret
     /// <summary>
     /// Spins the barrel by a fixed angle per shot, spread over frames at a capped speed.
     /// </summary>
-    public class GattlingMergeMergeTurretFireEffectBase : MergeTurretFireEffectBase
+    public class GattlingMergeTurretFireEffect : MergeTurretFireEffectBase
     {
         [SerializeField] private float _rotationPerShot = 20;
         [SerializeField] private float _rotationSpeed = 180;
