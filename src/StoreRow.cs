@@ -122,9 +122,9 @@ public class StoreRow : MonoBehaviour
 		SetupAvailability();
 		
 		var cooldown = turretData.GetComponent<Cooldown>();
-		// Speed is the highest turret speed over this cooldown, so a shorter cooldown gives a
+		// Speed is the shortest turret cooldown over this cooldown, so a shorter cooldown gives a
 		// larger value.
-		var speedProgress = MergeTurretAccess.HighestTurretSpeed / cooldown.CooldownTime;
+		var speedProgress = MergeTurretAccess.ShortestTurretCooldown / cooldown.CooldownTime;
 
 		// Power is damage per shot (damage per second times cooldown) relative to the highest
 		// turret power.

@@ -11,7 +11,7 @@ namespace Assets.Scripts._1_Merge.Turret
     /// </summary>
     public static class MergeTurretAccess
     {
-        public static float HighestTurretSpeed { get; }
+        public static float ShortestTurretCooldown { get; }
         public static float HighestTurretPower { get; }
         private static readonly List<MergeTurret> _turretPrefabs;
         public static readonly IReadOnlyList<MergeTurret> TurretPrefabs;
@@ -39,11 +39,10 @@ namespace Assets.Scripts._1_Merge.Turret
             {
                 float cooldown = turret.GetComponent<Cooldown>().CooldownTime;
 
-                // HighestTurretSpeed actually holds the shortest cooldown; 0 stands for "not set
-                // yet".
-                if (HighestTurretSpeed == 0 || cooldown <= HighestTurretSpeed)
+                // 0 stands for "not set yet".
+                if (ShortestTurretCooldown == 0 || cooldown <= ShortestTurretCooldown)
                 {
-                    HighestTurretSpeed = cooldown;
+                    ShortestTurretCooldown = cooldown;
                 }
 
                 // Power is damage per shot, damage per second times cooldown.

@@ -31,7 +31,7 @@ namespace Assets.Scripts._1_Merge.UI
             MergeTurret prefab = MergeTurretAccess.GetTurretPrefab(level);
             float turretCooldown = prefab.GetComponent<Cooldown>().CooldownTime;
             // Speed is relative to the shortest cooldown, so the fastest unit gets 1.
-            float relativeSpeed = MergeTurretAccess.HighestTurretSpeed / turretCooldown;
+            float relativeSpeed = MergeTurretAccess.ShortestTurretCooldown / turretCooldown;
             // Power is damage per shot relative to the strongest shot, so the strongest unit gets
             // 1.
             float relativePower = (prefab.DamagePerSecond * turretCooldown) / MergeTurretAccess.HighestTurretPower;
