@@ -12,8 +12,7 @@ public class EconomyManager : MonoSingleton<EconomyManager>
     /// </summary>
     public Price GetUnitPriceAtLevel(int level)
     {
-        var price = _metaData.UnitPrices[level];
-        return price.Price;
+        return _metaData.UnitPrices[level].Price;
     }
 
     /// <summary>

@@ -172,9 +172,7 @@ public class TurboManager : MonoSingleton<TurboManager>
 		// An active boost extends its current end time; otherwise a new boost starts from now.
 		if (IsDoubled)
 		{
-			var nextDueTime = MergeProgress.Instance.TurboDueTime;
-			nextDueTime = nextDueTime.AddSeconds(_unitDuration);
-			MergeProgress.Instance.ChangeTurboDueTime(nextDueTime);
+			MergeProgress.Instance.ChangeTurboDueTime(MergeProgress.Instance.TurboDueTime.AddSeconds(_unitDuration));
 		}
 		else
 		{

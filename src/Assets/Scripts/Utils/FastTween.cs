@@ -25,7 +25,7 @@ namespace Assets.Scripts.Utils
 				if (newValue == lastValue)
 					return;
 
-				global::AnimationUtils.SafeInvoke(progressCallback, newValue);
+				AnimationUtils.SafeInvoke(progressCallback, newValue);
 				lastValue = newValue;
 			}, easeType);
 		}
@@ -44,7 +44,7 @@ namespace Assets.Scripts.Utils
 				if (newValue == lastValue)
 					return;
 
-				global::AnimationUtils.SafeInvoke(progressCallback, newValue);
+				AnimationUtils.SafeInvoke(progressCallback, newValue);
 				lastValue = newValue;
 			}, easeType);
 		}
@@ -68,7 +68,7 @@ namespace Assets.Scripts.Utils
 			while (currentTime < time)
 			{
 				float progress = currentTime / time;
-				global::AnimationUtils.SafeInvoke(progressCallback, ease(from, to, progress));
+				AnimationUtils.SafeInvoke(progressCallback, ease(from, to, progress));
 				yield return null;
 
 				// Clamped to time so the loop ends exactly, and the final call then passes `to`
@@ -76,7 +76,7 @@ namespace Assets.Scripts.Utils
 				currentTime = Mathf.Clamp(currentTime + GetDeltaTime(ignoreTimeScale), 0, time);
 			}
 
-			global::AnimationUtils.SafeInvoke(progressCallback, to);
+			AnimationUtils.SafeInvoke(progressCallback, to);
 		}
 
 		private static float GetDeltaTime(bool ignoreTimeScale)
@@ -97,7 +97,7 @@ namespace Assets.Scripts.Utils
 			// lerped.
 			yield return Tween(0, 1, time, ignoreTimeScale, delegate (float progress)
 			{
-				global::AnimationUtils.SafeInvoke(progressCallback, Vector2.Lerp(from, to, progress));
+				AnimationUtils.SafeInvoke(progressCallback, Vector2.Lerp(from, to, progress));
 			}, easeType);
 		}
 
@@ -108,7 +108,7 @@ namespace Assets.Scripts.Utils
 
 			yield return Tween(0, 1, time, ignoreTimeScale, delegate (float progress)
 			{
-				global::AnimationUtils.SafeInvoke(progressCallback, Vector3.Lerp(from, to, progress));
+				AnimationUtils.SafeInvoke(progressCallback, Vector3.Lerp(from, to, progress));
 			}, easeType);
 		}
 
@@ -119,7 +119,7 @@ namespace Assets.Scripts.Utils
 
 			yield return Tween(0, 1, time, ignoreTimeScale, delegate (float progress)
 			{
-				global::AnimationUtils.SafeInvoke(progressCallback, Quaternion.Lerp(from, to, progress));
+				AnimationUtils.SafeInvoke(progressCallback, Quaternion.Lerp(from, to, progress));
 			}, easeType);
 		}
 
@@ -130,7 +130,7 @@ namespace Assets.Scripts.Utils
 
 			yield return Tween(0, 1, time, ignoreTimeScale, delegate (float progress)
 			{
-				global::AnimationUtils.SafeInvoke(progressCallback, Color.Lerp(from, to, progress));
+				AnimationUtils.SafeInvoke(progressCallback, Color.Lerp(from, to, progress));
 			}, easeType);
 		}
 

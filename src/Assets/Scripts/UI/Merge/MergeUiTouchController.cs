@@ -139,9 +139,7 @@ namespace Assets.Scripts.UI.Merge
 
             // The result is true only when a merge happened; otherwise the drop falls through to
             // world placement.
-            bool merged = _active.TryHandleDroppedOnOtherInstance(mergeHit);
-
-            return merged;
+            return _active.TryHandleDroppedOnOtherInstance(mergeHit);
         }
 
         private bool TryClickTurretInstance(MergeTurretInstanceUi instance)

@@ -6,7 +6,6 @@ using System.Numerics;
 using UnityEngine;
 using Quaternion = UnityEngine.Quaternion;
 using Vector3 = UnityEngine.Vector3;
-using MergeTurret = Assets.Scripts._1_Merge.Turret.MergeTurret;
 
 namespace Assets.Scripts._1_Merge.Turret
 {

@@ -3,7 +3,6 @@ using Assets.Scripts.UI.Merge;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using MergeTurret = Assets.Scripts._1_Merge.Turret.MergeTurret;
 
 namespace Assets.Scripts._1_Merge.UI
 {
